@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 namespace RalsaVan
 {
-    [DefaultEvent("OnValueChange")]
+    [DefaultEvent("ValueChanged")]
     [DefaultProperty("Value")]
     public class AudioFader : UserControl
     {
@@ -131,6 +131,7 @@ namespace RalsaVan
             set
             {
                 m_Orientation = value;
+                m_SliderTickMarks = null;
                 RenderTickMarks();
                 RenderSliderCap();
                 Invalidate();
@@ -901,12 +902,12 @@ namespace RalsaVan
                 float markerInc = hgtTrack/(m_TickCount - 1f);
                 for (int i = 0; i < m_TickCount; ++i)
                 {
-                    if ((m_TickStyle == TickStyles.TS_TOP_RIGHT) || (m_TickStyle == TickStyles.TS_BOTH))
+                    if ((m_TickStyle == TickStyles.TS_BOTTOM_LEFT) || (m_TickStyle == TickStyles.TS_BOTH))
                     {
                         grTm.DrawLine(penMkrsTm, (offTrackX - m_TickOffset) - 1, offTrackY + (int) mkrOffset,
                                       (offTrackX - (m_TickOffset + m_TickLength)) - 1, offTrackY + (int) mkrOffset);
                     }
-                    if ((m_TickStyle == TickStyles.TS_BOTTOM_LEFT) || (m_TickStyle == TickStyles.TS_BOTH))
+                    if ((m_TickStyle == TickStyles.TS_TOP_RIGHT) || (m_TickStyle == TickStyles.TS_BOTH))
                     {
                         grTm.DrawLine(penMkrsTm, offTrackX + (m_TickOffset + m_TrackSize), offTrackY + (int) mkrOffset,
                                       offTrackX + ((m_TickOffset + m_TrackSize) + m_TickLength), offTrackY + (int) mkrOffset);

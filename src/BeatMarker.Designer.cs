@@ -8,6 +8,13 @@ namespace RalsaVan
 
     public class BeatMarker : UserControl, IPlayMarker
     {
+        //constants
+        public enum MarkerStyles
+        {
+            MS_SQUARE = 0,
+            MS_ROUND = 1
+        }
+
         //colors
         private System.Drawing.Color m_BackgroundColorA;
         private System.Drawing.Color m_BackgroundColorB;

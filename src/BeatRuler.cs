@@ -681,10 +681,10 @@ namespace RalsaVan
             odd_top = top + m_PanelOddTopPadding;
             // The result is used as a rectangle height, not as a bottom coordinate. Example:
             // Height 48, Margin 3 and padding 8 give top 3, bottom 45, odd_top 11 and odd_bottom
-            // 45 - 8 - 3 = 34, so the panel spans 11 to 45.
-            odd_bottom = bottom - m_PanelOddBottomPadding - top;
+            // 45 - 8 - 11 = 26, so the panel spans 11 to 37.
+            odd_bottom = bottom - m_PanelOddBottomPadding - odd_top;
             even_top = top + m_PanelEvenTopPadding;
-            even_bottom = bottom - m_PanelEvenBottomPadding - top;
+            even_bottom = bottom - m_PanelEvenBottomPadding - even_top;
 
             // Inner left and right - check for Margins
 
@@ -752,12 +752,12 @@ namespace RalsaVan
                 {
                     if (m_DisplayOddPanels)
                     {
-                        // The left padding shifts the panel right, and the right padding is taken
-                        // off its width. FillRectangle takes a width and height, not corner
+                        // The left padding shifts the panel right, and both paddings are taken off
+                        // its width. FillRectangle takes a width and height, not corner
                         // coordinates.
                         g.FillRectangle(odd_panel_brush,
                                         measure_x + m_PanelOddLeftPadding, odd_top,
-                                        width - m_PanelOddRightPadding, odd_bottom);
+                                        width - m_PanelOddLeftPadding - m_PanelOddRightPadding, odd_bottom);
                     }
                 }
                 else
@@ -766,7 +766,7 @@ namespace RalsaVan
                     {
                         g.FillRectangle(even_panel_brush,
                                         measure_x + m_PanelEvenLeftPadding, even_top,
-                                        width - m_PanelEvenRightPadding, even_bottom);
+                                        width - m_PanelEvenLeftPadding - m_PanelEvenRightPadding, even_bottom);
                     }
                 }
 

@@ -98,14 +98,6 @@ namespace RalsaVan
             // components.
             container.Add(this);
             InitializeComponent();
-
-            // Most important base properties means that the events are
-            // also properly setup by inherited class constructor.
-
-            base.AllowDrop = true;
-            // This is set on base because the hiding property below ignores assignments.
-            base.SelectionMode = System.Windows.Forms.SelectionMode.One;
-
             CustomInit();
         }
 
@@ -118,6 +110,13 @@ namespace RalsaVan
             // List box flicckers like mad without the set style command.
 
             this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+
+            // Most important base properties means that the events are
+            // also properly setup by inherited class constructor.
+
+            base.AllowDrop = true;
+            // This is set on base because the hiding property below ignores assignments.
+            base.SelectionMode = System.Windows.Forms.SelectionMode.One;
 
             // With OwnerDrawFixed, every row uses ItemHeight, which is why ListItemPadding sets
             // ItemHeight directly.

@@ -58,6 +58,11 @@ namespace RalsaVan
 		{
 			SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
 
+			// The rows are painted by the Draw handlers, and the DragEnter and DragDrop handlers
+			// run only when drops are allowed.
+			OwnerDraw = true;
+			AllowDrop = true;
+
 			m_RowColorTop = Color.Black;
 			m_RowColorBottom = Color.Gray;
 
@@ -372,7 +377,7 @@ namespace RalsaVan
 
 					sfItem.FormatFlags = StringFormatFlags.LineLimit;
 
-					e.Graphics.DrawString(e.Item.Text, new System.Drawing.Font(Font.Name, Font.Size), new System.Drawing.SolidBrush(ForeColor), e.Bounds, sfItem);
+					e.Graphics.DrawString(e.SubItem.Text, new System.Drawing.Font(Font.Name, Font.Size), new System.Drawing.SolidBrush(ForeColor), e.Bounds, sfItem);
 				}
 			}
 		}

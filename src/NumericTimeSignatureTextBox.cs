@@ -29,11 +29,11 @@ namespace RalsaVan
 
 		protected override void OnTextChanged(EventArgs e)
 		{
-			base.OnTextChanged(e);
-
-			// Every edit re-parses the text. Partial input such as "3/" falls back to 4/4 until
-			// the text is complete.
+			// Every edit re-parses the text before TextChanged is raised, so handlers read the new
+			// value. Partial input such as "3/" falls back to 4/4 until the text is complete.
 			this.TimeSignature = this.Text;
+
+			base.OnTextChanged(e);
 		}
 
 		public static int BeatsPerMeasureFromTimeSignatureString(string timeSignature)

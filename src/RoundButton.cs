@@ -49,8 +49,7 @@ namespace RalsaVan
         Color m_PenColor;
         float m_PenWidth;
         /// <summary>
-        /// Half of PenWidth. Only the PenWidth setter assigns it, so it stays 0 until that setter
-        /// runs.
+        /// Half of PenWidth, set by the constructor and the PenWidth setter.
         /// </summary>
         float m_PenWidthOffset;
         Pen m_Pen;
@@ -119,6 +118,7 @@ namespace RalsaVan
             m_PenColor = Color.Black;
             m_PenWidth = 3.0f;
             m_Pen = new Pen(m_PenColor, m_PenWidth);
+            m_PenWidthOffset = m_PenWidth / 2.0f;
 
             //set default location for text and glyph and sizes for glyph
             m_TextOffset = new Point(Width / 2, Height / 2);
