@@ -66,6 +66,7 @@ namespace RalsaVan
             NumericTimeSignatureTextBox timeSignature = new NumericTimeSignatureTextBox();
             timeSignature.Bounds = new Rectangle(480, 170, 60, 20);
             timeSignature.Text = "3/4";
+            timeSignature.TextChanged += delegate { status.Text = "Typed: " + timeSignature.TimeSignature; };
 
             RoundButton button = new RoundButton();
             button.Location = new Point(480, 210);
