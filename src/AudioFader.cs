@@ -148,6 +148,8 @@ namespace RalsaVan
             set
             {
                 m_BorderPadding = value;
+                m_SliderTickMarks = null;
+                RenderTickMarks();
                 Invalidate();
             }
         }
@@ -166,6 +168,9 @@ namespace RalsaVan
                 // this the cap would keep its old dimensions.
                 m_SliderBitmap = null;
                 RenderSliderCap();
+                // The track ends depend on the cap size, so the ticks are redrawn as well.
+                m_SliderTickMarks = null;
+                RenderTickMarks();
                 Invalidate();
             }
         }
@@ -182,6 +187,8 @@ namespace RalsaVan
                 m_SliderHeight = value;
                 m_SliderBitmap = null;
                 RenderSliderCap();
+                m_SliderTickMarks = null;
+                RenderTickMarks();
                 Invalidate();
             }
         }
@@ -202,7 +209,7 @@ namespace RalsaVan
         }
 
         [Bindable(true)]
-        [DefaultValue(4)]
+        [DefaultValue(3)]
         [Category("Appearance")]
         [Description("Outer to inner offset height.")]
         public int SliderHeightOffset
@@ -292,7 +299,7 @@ namespace RalsaVan
         }
 
         [Bindable(true)]
-        [DefaultValue(typeof (Color), "System.Drawing.Color.Blue")]
+        [DefaultValue(typeof (Color), "System.Drawing.Color.Gray")]
         [Category("Appearance")]
         [Description("Color of accent lines below the slider cap marker line.")]
         public Color SliderAccentColor1
@@ -307,7 +314,7 @@ namespace RalsaVan
         }
 
         [Bindable(true)]
-        [DefaultValue(typeof (Color), "System.Drawing.Color.Blue")]
+        [DefaultValue(typeof (Color), "System.Drawing.Color.DarkGray")]
         [Category("Appearance")]
         [Description("Color of accent lines above the slider cap marker line.")]
         public Color SliderAccentColor2
@@ -417,6 +424,8 @@ namespace RalsaVan
             set
             {
                 m_TrackSize = value;
+                m_SliderTickMarks = null;
+                RenderTickMarks();
                 Invalidate();
             }
         }
@@ -559,14 +568,14 @@ namespace RalsaVan
             get { return m_Maximum - m_Value; }
             set
             {
-                // The incoming inverted value is clamped to [Minimum, Maximum] before being
-                // mirrored. With a nonzero Minimum, the stored value can therefore fall outside
-                // the range; for example, Minimum 10, Maximum 20 and inverted 15 store 5.
-                if (value < m_Minimum)
-                    value = m_Minimum;
+                // The incoming inverted value is clamped to [0, Maximum - Minimum] before being
+                // mirrored, so the stored value stays in [Minimum, Maximum]; for example, Minimum
+                // 10, Maximum 20 and inverted 15 store 10.
+                if (value < 0)
+                    value = 0;
 
-                if (value > m_Maximum)
-                    value = m_Maximum;
+                if (value > m_Maximum - m_Minimum)
+                    value = m_Maximum - m_Minimum;
 
                 m_Value = m_Maximum - value;
 
@@ -627,7 +636,7 @@ namespace RalsaVan
         }
 
         [Bindable(true)]
-        [DefaultValue(0)]
+        [DefaultValue(2)]
         [Category("Appearance")]
         [Description("The space between the slider track and the tick marks.")]
         public int TickOffset
@@ -643,7 +652,7 @@ namespace RalsaVan
         }
 
         [Bindable(true)]
-        [DefaultValue(0)]
+        [DefaultValue(8)]
         [Category("Appearance")]
         [Description("The length of each major tick mark.")]
         public int TickLength
@@ -686,7 +695,7 @@ namespace RalsaVan
         }
 
         [Bindable(true)]
-        [DefaultValue(typeof (Color), "System.Drawing.Color.DarkSlateGray")]
+        [DefaultValue(typeof (Color), "System.Drawing.Color.Black")]
         [Category("Appearance")]
         [Description("Color of fader tick marks.")]
         public Color TickColor
@@ -804,6 +813,8 @@ namespace RalsaVan
                 }
                 int mkrSm = m_SliderWidth/2;
                 grSm.DrawLine(penMkrSm, mkrSm, 0, mkrSm, m_SliderHeight);
+                grBrushOutH.Dispose();
+                grBrushHH.Dispose();
             }
             else
             {
@@ -829,7 +840,13 @@ namespace RalsaVan
                 }
                 int mkrSm = m_SliderHeight/2;
                 grSm.DrawLine(penMkrSm, 0, mkrSm, m_SliderWidth, mkrSm);
+                grBrushOutV.Dispose();
+                grBrushHV.Dispose();
             }
+            penMkrSm.Dispose();
+            penAct1.Dispose();
+            penAct2.Dispose();
+            grSm.Dispose();
         }
 
         /// <summary>
@@ -838,8 +855,8 @@ namespace RalsaVan
         /// </summary>
         private void RenderTickMarks()
         {
-            // Are there actual tick marks to draw.
-            if (m_TickCount <= 0) return;
+            // Are there actual tick marks to draw, on a control that has an area to hold them.
+            if (m_TickCount <= 0 || Width <= 0 || Height <= 0) return;
 
             // Go ahead and double buffer these tick marks
             if (m_SliderTickMarks == null)
@@ -915,6 +932,8 @@ namespace RalsaVan
                     mkrOffset += markerInc;
                 }
             }
+            penMkrsTm.Dispose();
+            grTm.Dispose();
         }
 
         private void EnableDoubleBuffering()
@@ -1001,6 +1020,7 @@ namespace RalsaVan
 
             // Draw the actual slider
             e.Graphics.DrawImageUnscaled(m_SliderBitmap, offSliderX, offSliderY);
+            brushTrack.Dispose();
         }
 
         /// <summary>
@@ -1013,6 +1033,8 @@ namespace RalsaVan
             base.OnResize(e);
 
             // Re-draw the tick marks and make them large enough for the control.
+            if (m_SliderTickMarks != null)
+                m_SliderTickMarks.Dispose();
             m_SliderTickMarks = null;
             RenderTickMarks();
             Invalidate(); // Force a redraw
@@ -1073,9 +1095,9 @@ namespace RalsaVan
                     moveDistance = (int) ((e.X - m_StartDragPoint.X)*-1*m_MouseSensitivity);
                 }
             }
-            // Movement that rounds to zero is skipped, so jitter below one step does not raise
-            // ValueChanged.
-            if (moveDistance == 0) return;
+            // A move that would leave the value unchanged is skipped, so jitter below one step does
+            // not raise ValueChanged; moving back to the press point restores the initial value.
+            if (m_InitialDragValue + moveDistance == m_Value) return;
             Value = m_InitialDragValue + moveDistance;
         }
 
@@ -1109,13 +1131,21 @@ namespace RalsaVan
         #region Component Designer generated code
 
         /// <summary>
-        /// Disposes designer components. The cached bitmaps are not part of components.
+        /// Disposes designer components and the cached bitmaps, which are not part of components.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (m_SliderTickMarks != null))
+            {
+                m_SliderTickMarks.Dispose();
+            }
+            if (disposing && (m_SliderBitmap != null))
+            {
+                m_SliderBitmap.Dispose();
             }
             base.Dispose(disposing);
         }

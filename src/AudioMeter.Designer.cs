@@ -90,6 +90,8 @@ namespace RalsaVan
             get { return m_lngMinValue; }
             set {
                 if (value > m_lngMaxValue) { value = m_lngMaxValue; }
+                if (m_lngLeftValue < value) { m_lngLeftValue = value; }
+                if (m_lngRightValue < value) { m_lngRightValue = value; }
                 m_lngMinValue = value;
 
                 this.Invalidate();
@@ -102,6 +104,8 @@ namespace RalsaVan
             set
             {
                 if (value < m_lngMinValue) { value = m_lngMinValue; }
+                if (m_lngLeftValue > value) { m_lngLeftValue = value; }
+                if (m_lngRightValue > value) { m_lngRightValue = value; }
                 m_lngMaxValue = value;
 
                 this.Invalidate();
@@ -195,6 +199,9 @@ namespace RalsaVan
         {
             base.OnPaint(e);
 
+            // A control with no area has nothing to draw, and the gradient brush can't span it.
+            if (this.Width <= 0 || this.Height <= 0) { return; }
+
             Pen PenOutline = new Pen(m_colorOutlineColor);
             PenOutline.Width = m_intMeterOutlineSize;
 
@@ -205,8 +212,8 @@ namespace RalsaVan
             Rectangle BackgroundRec = new Rectangle();
 
             float fltDifference = ((m_lngMaxValue - m_lngMinValue) + 1);
-            float fltLeftRatio = (m_lngLeftValue / fltDifference);
-            float fltRightRatio = (m_lngRightValue/ fltDifference);
+            float fltLeftRatio = ((m_lngLeftValue - m_lngMinValue) / fltDifference);
+            float fltRightRatio = ((m_lngRightValue - m_lngMinValue) / fltDifference);
 
             long lngLeftHeight = (long)(this.Height * fltLeftRatio);
             long lngRightHeight = (long)(this.Height * fltRightRatio);

@@ -45,8 +45,8 @@ namespace RalsaVan
         private int m_InputMinimum;
         private int m_InputMaximum;
         private int m_InputDifference;
-        private int m_InputToOutputRatio;
-        private int m_InputToPaintRatio;
+        private float m_InputToOutputRatio;
+        private float m_InputToPaintRatio;
         private int m_OutputMinimum;
         private int m_OutputMaximum;
         private int m_OutputDifference;
@@ -220,7 +220,7 @@ namespace RalsaVan
             }
         }
 
-        [DefaultValue(typeof(int), "127")]
+        [DefaultValue(typeof(int), "117")]
         [RefreshProperties(RefreshProperties.Repaint)]
         [NotifyParentProperty(true)]
         public int OutputValue
@@ -251,7 +251,7 @@ namespace RalsaVan
             }
         }
 
-        [DefaultValue(typeof(int), "0")]
+        [DefaultValue(typeof(int), "1")]
         [RefreshProperties(RefreshProperties.Repaint)]
         [NotifyParentProperty(true)]
         public int InputMinimum
@@ -260,6 +260,7 @@ namespace RalsaVan
             set
             {
                 if (value > m_InputMaximum) { value = m_InputMaximum; }
+                if (m_InputValue < value) { m_InputValue = value; }
                 m_InputMinimum = value;
                 InputValueChange();
                 this.Invalidate();
@@ -275,13 +276,14 @@ namespace RalsaVan
             set
             {
                 if (value < m_InputMinimum) { value = m_InputMinimum; }
+                if (m_InputValue > value) { m_InputValue = value; }
                 m_InputMaximum = value;
                 InputValueChange();
                 this.Invalidate();
             }
         }
 
-        [DefaultValue(typeof(int), "0")]
+        [DefaultValue(typeof(int), "13")]
         [NotifyParentProperty(true)]
         [RefreshProperties(RefreshProperties.Repaint)]
         public int OutputMinimum
@@ -290,6 +292,7 @@ namespace RalsaVan
             set
             {
                 if (value > m_OutputMaximum) { value = m_OutputMaximum; }
+                if (m_OutputValue < value) { m_OutputValue = value; }
                 m_OutputMinimum = value;
                 OutputValueChange();
                 this.Invalidate();
@@ -298,13 +301,14 @@ namespace RalsaVan
 
         [NotifyParentProperty(true)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DefaultValue(typeof(int), "127")]
+        [DefaultValue(typeof(int), "117")]
         public int OutputMaximum
         {
             get { return m_OutputMaximum; }
             set
             {
                 if (value < m_OutputMinimum) { value = m_OutputMinimum; }
+                if (m_OutputValue > value) { m_OutputValue = value; }
                 m_OutputMaximum = value;
                 OutputValueChange();
                 this.Invalidate();
@@ -312,7 +316,7 @@ namespace RalsaVan
         }
 
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DefaultValue(typeof(int), "0")]
+        [DefaultValue(typeof(int), "127")]
         [NotifyParentProperty(true)]
         public int PaintMinimum
         {
@@ -320,6 +324,7 @@ namespace RalsaVan
             set
             {
                 if (value > m_PaintMaximum) { value = m_PaintMaximum; }
+                if (m_PaintValue < value) { m_PaintValue = value; }
                 m_PaintMinimum = value;
                 PaintValueChange();
                 this.Invalidate();
@@ -335,6 +340,7 @@ namespace RalsaVan
             set
             {
                 if (value < m_PaintMinimum) { value = m_PaintMinimum; }
+                if (m_PaintValue > value) { m_PaintValue = value; }
                 m_PaintMaximum = value;
                 PaintValueChange();
                 this.Invalidate();
@@ -354,9 +360,9 @@ namespace RalsaVan
                 m_OutputDifference = Math.Abs(m_OutputMaximum - m_OutputMinimum);
                 m_PaintDifference = Math.Abs(m_PaintMaximum - m_PaintMinimum);
 
-                //find ratio
-                m_InputToOutputRatio = m_OutputDifference / m_InputDifference;
-                m_InputToPaintRatio = m_PaintDifference / m_InputDifference;
+                //find ratio; an input range of one value has nothing to scale, so its ratios are 0
+                m_InputToOutputRatio = (m_InputDifference == 0) ? 0 : (float) m_OutputDifference / m_InputDifference;
+                m_InputToPaintRatio = (m_InputDifference == 0) ? 0 : (float) m_PaintDifference / m_InputDifference;
             }
             catch { }
       }
@@ -366,26 +372,26 @@ namespace RalsaVan
             CalculateDifferencesAndRatios();
 
             //doing value conversions
-            m_OutputValue = (m_OutputMinimum + (m_InputValue * m_InputToOutputRatio)) - m_InputToOutputRatio;
-            m_PaintValue = (m_PaintMinimum + (m_InputValue * m_InputToPaintRatio)) - m_InputToPaintRatio;
+            m_OutputValue = m_OutputMinimum + (int) Math.Round((m_InputValue - m_InputMinimum) * m_InputToOutputRatio);
+            m_PaintValue = m_PaintMinimum + (int) Math.Round((m_InputValue - m_InputMinimum) * m_InputToPaintRatio);
         }
 
         private void OutputValueChange()
         {
             CalculateDifferencesAndRatios();
 
-            //doing value conversions
-            m_InputValue = ((m_OutputValue - m_OutputMinimum) / m_InputToOutputRatio) + m_InputMinimum;
-            m_PaintValue = (m_PaintMinimum + (m_InputValue * m_InputToPaintRatio)) - m_InputToPaintRatio;
+            //doing value conversions; with a ratio of 0 (a range of one value) the input minimum is used
+            m_InputValue = (m_InputToOutputRatio == 0) ? m_InputMinimum : (int) Math.Round((m_OutputValue - m_OutputMinimum) / m_InputToOutputRatio) + m_InputMinimum;
+            m_PaintValue = m_PaintMinimum + (int) Math.Round((m_InputValue - m_InputMinimum) * m_InputToPaintRatio);
         }
 
         private void PaintValueChange()
         {
             CalculateDifferencesAndRatios();
 
-            //doing value conversions
-            m_InputValue = ((m_PaintValue - m_PaintMinimum) / m_InputToPaintRatio) + m_InputMinimum;
-            m_OutputValue = (m_OutputMinimum + (m_InputValue * m_InputToOutputRatio)) - m_InputToOutputRatio;
+            //doing value conversions; with a ratio of 0 (a range of one value) the input minimum is used
+            m_InputValue = (m_InputToPaintRatio == 0) ? m_InputMinimum : (int) Math.Round((m_PaintValue - m_PaintMinimum) / m_InputToPaintRatio) + m_InputMinimum;
+            m_OutputValue = m_OutputMinimum + (int) Math.Round((m_InputValue - m_InputMinimum) * m_InputToOutputRatio);
         }
 
 
@@ -406,6 +412,7 @@ namespace RalsaVan
                 Brush BackBrushA = new SolidBrush(m_BackgroundColorA);
 
                 g.FillRectangle(BackBrushA, 0, 0, this.Width, this.Height);
+                BackBrushA.Dispose();
             }
             #endregion
 
@@ -418,6 +425,7 @@ namespace RalsaVan
                 g.FillRectangle(BorderBrushA, 0, 0, (float) m_BorderWidth, this.Height);
                 g.FillRectangle(BorderBrushA, (float) (this.Width - m_BorderWidth), 0, (float) m_BorderWidth, this.Height);
                 g.FillRectangle(BorderBrushA, 0, (float) (this.Height - m_BorderWidth), this.Width, (float) m_BorderWidth);
+                BorderBrushA.Dispose();
             }
             #endregion
 
@@ -441,6 +449,7 @@ namespace RalsaVan
                     default:
                         break;
                 }
+                MarkerBrushA.Dispose();
             }
             #endregion
         }
@@ -470,6 +479,7 @@ namespace RalsaVan
         protected override void OnResize(System.EventArgs e)
         {
             this.Invalidate();
+            base.OnResize(e);
         }
 
         #endregion

@@ -315,7 +315,7 @@ namespace RalsaVan
             set { m_PanelOddColorB = value; this.Invalidate(); }
         }
 
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(Color), "White")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(Color), "BlanchedAlmond")]
         public Color PanelEvenColorA
         {
             get { return m_PanelEvenColorA; }
@@ -372,14 +372,14 @@ namespace RalsaVan
         }
 
 
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(Font), "Arial")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(Font), "Courier New, 10pt")]
         public Font MeasureNumberFont
         {
             get { return m_MeasureNumberFont; }
             set { m_MeasureNumberFont = value; this.Invalidate(); }
         }
 
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(int), "12")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(int), "10")]
         public int MeasureNumberFontSize
         {
             get { return m_MeasureNumberFontSize; }
@@ -416,14 +416,14 @@ namespace RalsaVan
             get { return m_MeasureSubdivisionWidth; }
         }
 
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(float), "8")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(float), "0")]
         public float MeasureNumberMarkerXOffset
         {
             get { return m_MeasureNumberMarkerXOffset; }
             set { m_MeasureNumberMarkerXOffset = value; this.Invalidate(); }
         }
 
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(float), "8")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(float), "0")]
         public float MeasureNumberMarkerYOffset
         {
             get { return m_MeasureNumberMarkerYOffset; }
@@ -480,7 +480,7 @@ namespace RalsaVan
         /// Clamped to the range 0 to MAX_NUMBER_OF_MARKERS. A smaller count also pulls
         /// MeasureDisplayEnd down, but MeasureDisplayStart is not adjusted.
         /// </summary>
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(int), "8")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(int), "4")]
         public int MeasureCount
         {
             get { return m_MeasureCount; }
@@ -508,7 +508,7 @@ namespace RalsaVan
         /// <summary>
         /// Clamped to the range 0 to MAX_NUMBER_OF_SUBDIVISIONS.
         /// </summary>
-        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(int), "4")]
+        [NotifyParentProperty(true), RefreshProperties(RefreshProperties.Repaint), DefaultValue(typeof(int), "8")]
         public int MeasureSubdivisionsTickCount
         {
             get { return m_MeasureSubdivisionTickCount; }
@@ -736,7 +736,10 @@ namespace RalsaVan
 
             // Creating the background image.
 
-            g.FillRectangle(new SolidBrush(m_BackgroundColorA), 0, 0, Width, Height);
+            using (SolidBrush background_brush = new SolidBrush(m_BackgroundColorA))
+            {
+                g.FillRectangle(background_brush, 0, 0, Width, Height);
+            }
 
             // A measure index of 0 is measure number 1, so even indices use the "odd" colors and
             // odd indices use the "even" colors.
@@ -854,6 +857,15 @@ namespace RalsaVan
                     }
                 }
             }
+
+            odd_measure_pen.Dispose();
+            even_measure_pen.Dispose();
+            odd_subdivision_pen.Dispose();
+            even_subdivision_pen.Dispose();
+            odd_panel_brush.Dispose();
+            even_panel_brush.Dispose();
+            odd_number_brush.Dispose();
+            even_number_brush.Dispose();
         }
 
         protected override void OnPaint(PaintEventArgs e)

@@ -57,8 +57,9 @@ namespace RalsaVan
         /// to get this but keeping track is very simple. There could be race conditions
         /// but since it's a very quick operation, it should not be a problem,
         /// even though locking could be employed to stop that from happening.
+        /// It is -1 while no drag started by this list is under way.
         /// </summary>
-        private int m_SourceListItemIndex;
+        private int m_SourceListItemIndex = -1;
 
         /// <summary>
         /// The highlight color used to draw the selected list box item.
@@ -220,8 +221,10 @@ namespace RalsaVan
             
             if (this.Items.Count > 0)
             {
-                e.Graphics.DrawString(this.Items[e.Index].ToString(), this.Font, new
-            SolidBrush(this.ForeColor), e.Bounds);
+                using (SolidBrush foreColorBrush = new SolidBrush(this.ForeColor))
+                {
+                    e.Graphics.DrawString(this.Items[e.Index].ToString(), this.Font, foreColorBrush, e.Bounds);
+                }
             }
         }
 
@@ -301,8 +304,9 @@ namespace RalsaVan
         protected override void OnDragOver(DragEventArgs e)
         {
             base.OnDragOver(e);
-            // Move is what the drag was started with, so the drop is accepted.
-            e.Effect = DragDropEffects.Move | DragDropEffects.Scroll;
+            // Only a drag started by this list is accepted, with the Move it was started with; any
+            // other data has no source item here to move.
+            e.Effect = (m_SourceListItemIndex < 0) ? DragDropEffects.None : DragDropEffects.Move | DragDropEffects.Scroll;
         }
 
         /// <summary>
@@ -332,6 +336,7 @@ namespace RalsaVan
             // Standard idiom to start drag action in code.
 
             this.DoDragDrop(SelectedItem, DragDropEffects.Move);
+            m_SourceListItemIndex = -1;
         }
 
         /// <summary>
@@ -343,6 +348,10 @@ namespace RalsaVan
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (m_HighlightColorBrush != null))
+            {
+                m_HighlightColorBrush.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -301,7 +301,7 @@ namespace RalsaVan
 			r.Height -= 1;
 
 			// The in-use fill comes first, so the selection highlight covers it when the same item
-			// is both.
+			// is both, and no default background is drawn over it.
 			if (e.ItemIndex == m_ItemIndexInUse)
 			{
 				e.Graphics.FillRectangle(m_ItemInUseColorBrush, e.Bounds);
@@ -321,7 +321,7 @@ namespace RalsaVan
 					}
 				}
 			}
-			else
+			else if (e.ItemIndex != m_ItemIndexInUse)
 			{
 				e.DrawBackground();
 			}
@@ -329,10 +329,14 @@ namespace RalsaVan
 			// Don't draw item line if not in details view
 			if (View != View.Details)
 			{
-				StringFormat sf = new StringFormat();
-				sf.FormatFlags = StringFormatFlags.LineLimit;
+				using (StringFormat sf = new StringFormat())
+				using (System.Drawing.Font itemFont = new System.Drawing.Font(Font.Name, Font.Size))
+				using (System.Drawing.SolidBrush itemBrush = new System.Drawing.SolidBrush(ForeColor))
+				{
+					sf.FormatFlags = StringFormatFlags.LineLimit;
 
-				e.Graphics.DrawString(e.Item.Text, new System.Drawing.Font(Font.Name, Font.Size), new System.Drawing.SolidBrush(ForeColor), r, sf);
+					e.Graphics.DrawString(e.Item.Text, itemFont, itemBrush, r, sf);
+				}
 			}
 		}
 
@@ -371,13 +375,16 @@ namespace RalsaVan
 				}
 				else
 				{
-					StringFormat sfItem = new StringFormat();
+					using (StringFormat sfItem = new StringFormat())
+					using (System.Drawing.Font itemFont = new System.Drawing.Font(Font.Name, Font.Size))
+					using (System.Drawing.SolidBrush itemBrush = new System.Drawing.SolidBrush(ForeColor))
+					{
+						sfItem.LineAlignment = System.Drawing.StringAlignment.Near;
 
-					sfItem.LineAlignment = System.Drawing.StringAlignment.Near;
+						sfItem.FormatFlags = StringFormatFlags.LineLimit;
 
-					sfItem.FormatFlags = StringFormatFlags.LineLimit;
-
-					e.Graphics.DrawString(e.SubItem.Text, new System.Drawing.Font(Font.Name, Font.Size), new System.Drawing.SolidBrush(ForeColor), e.Bounds, sfItem);
+						e.Graphics.DrawString(e.SubItem.Text, itemFont, itemBrush, e.Bounds, sfItem);
+					}
 				}
 			}
 		}
@@ -414,6 +421,15 @@ namespace RalsaVan
 			if (disposing && components != null)
 			{
 				components.Dispose();
+			}
+
+			if (disposing)
+			{
+				m_HighlightColorBrush.Dispose();
+				m_ItemInUseColorBrush.Dispose();
+				m_FocusColorPen.Dispose();
+				if (m_ListViewRowSizeHack != null) { m_ListViewRowSizeHack.Dispose(); }
+				if (m_ListViewRowSizeHackImageList != null) { m_ListViewRowSizeHackImageList.Dispose(); }
 			}
 
 			base.Dispose(disposing);

@@ -101,17 +101,24 @@ namespace RalsaVan
             m_BaseColor = Color.DodgerBlue;
             m_GradientColor = Color.PaleTurquoise;
             // The angle must be assigned before the three gradient brushes are created, since each
-            // brush takes it only at construction.
+            // brush takes it only at construction. The Resize that Size raised has already built
+            // brushes from the empty colours, and those are released first.
+            if (m_BaseBrush != null)
+                m_BaseBrush.Dispose();
             m_BaseBrush = new LinearGradientBrush(this.ClientRectangle, m_BaseColor, m_GradientColor, m_GradientAngle);
 
             //set default on hover base and gradient colors and brushes
             m_HoverBaseColor = Color.Yellow;
             m_HoverGradientColor = Color.Orange;
+            if (m_HoverBrush != null)
+                m_HoverBrush.Dispose();
             m_HoverBrush = new LinearGradientBrush(this.ClientRectangle, m_HoverBaseColor, m_HoverGradientColor, m_GradientAngle);
 
             //Set default on click base and gradient colors and brushes
             m_ClickBaseColor = Color.LimeGreen;
             m_ClickGradientColor = Color.DarkGreen;
+            if (m_ClickBrush != null)
+                m_ClickBrush.Dispose();
             m_ClickBrush = new LinearGradientBrush(this.ClientRectangle, m_ClickBaseColor, m_ClickGradientColor, m_GradientAngle);
 
             //Set default colors, size, and brush for pen to be used when button is enabled
@@ -133,7 +140,7 @@ namespace RalsaVan
 
             //set default colors for disabled button
             m_PenDisabledColor = Color.Gray;
-            // The disabled pen takes m_PenWidth now. A later PenWidth change does not rebuild it.
+            // The disabled pen takes m_PenWidth now, and the PenWidth setter rebuilds it.
             m_PenDisabled = new Pen(m_PenDisabledColor, m_PenWidth);
             m_BaseDisabledColor = Color.LightGray;
             m_BaseDisabledBrush = new SolidBrush(m_BaseDisabledColor);
@@ -174,6 +181,8 @@ namespace RalsaVan
             g.CompositingQuality = CompositingQuality.HighQuality;
 
             //Crate and paint the outer background of the control first
+            if (m_BackgroundBrush != null)
+                m_BackgroundBrush.Dispose();
             m_BackgroundBrush = new SolidBrush(this.BackColor);
             // Starting at -1 and adding 1 covers every pixel of the client area, so the corners
             // outside the circle show BackColor.
@@ -402,9 +411,11 @@ namespace RalsaVan
                 if (m_Pen != null)
                     m_Pen.Dispose();
                 m_PenWidth = value;
-                // Only the enabled pen is rebuilt. The disabled pen keeps the width it had when it
-                // was last created.
+                // Both pens are rebuilt, so the disabled outline matches the inset below too.
                 m_Pen = new Pen(m_PenColor, m_PenWidth);
+                if (m_PenDisabled != null)
+                    m_PenDisabled.Dispose();
+                m_PenDisabled = new Pen(m_PenDisabledColor, m_PenWidth);
                 // The ellipse is inset by half the pen width because the stroke is centred on the
                 // path. A width of 3 gives an inset of 1.5.
                 m_PenWidthOffset = m_PenWidth / 2.0f;
@@ -418,9 +429,15 @@ namespace RalsaVan
         public float GradientAngle
         {
             get { return m_GradientAngle; }
-            // This neither rebuilds the brushes nor repaints. A new angle appears only after a
-            // colour setter or a resize rebuilds them.
-            set { m_GradientAngle = value; }
+            // The brushes take the angle only when built, so the colour setters rebuild them, as on
+            // a resize, and repaint.
+            set
+            {
+                m_GradientAngle = value;
+                BaseColor = m_BaseColor;
+                HoverBaseColor = m_HoverBaseColor;
+                ClickBaseColor = m_ClickBaseColor;
+            }
         }
 
         /// <summary>
@@ -556,6 +573,9 @@ namespace RalsaVan
         private void RoundButton_Resize(object sender, EventArgs e)
         {
             Invalidate();
+            // A gradient can't span a control with no area; the brushes are rebuilt once it has one.
+            if (Width <= 0 || Height <= 0)
+                return;
             // The setters are re-run with their current values so each gradient is rebuilt to the
             // new client rectangle. Each setter also pairs in the matching gradient colour, and
             // this leaves the base brush selected.
@@ -570,10 +590,22 @@ namespace RalsaVan
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
-            // Only designer components are disposed here.
+            // The designer components, then the brushes and pens this button made.
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                m_BaseBrush.Dispose();
+                m_HoverBrush.Dispose();
+                m_ClickBrush.Dispose();
+                m_Pen.Dispose();
+                m_PenDisabled.Dispose();
+                m_BaseDisabledBrush.Dispose();
+                m_TextColorBrush.Dispose();
+                if (m_BackgroundBrush != null)
+                    m_BackgroundBrush.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -41,9 +41,12 @@ namespace RalsaVan.Tests
             Ui.Raise(fader, "OnMouseDown", Ui.Mouse(50, 30));
             Ui.Raise(fader, "OnMouseMove", Ui.Mouse(59, 30));
             Assert.Equal(4, fader.Value);
-            Ui.Raise(fader, "OnMouseMove", Ui.Mouse(51, 30));
+            Ui.Raise(fader, "OnMouseMove", Ui.Mouse(58, 30));
             Assert.Equal(4, fader.Value);
             Assert.Equal(1, changes);
+            // Back within a step of the press point, the value is the one at the press.
+            Ui.Raise(fader, "OnMouseMove", Ui.Mouse(51, 30));
+            Assert.Equal(0, fader.Value);
             Ui.Raise(fader, "OnMouseUp", Ui.Mouse(51, 30));
 
             fader.InvertAction = true;
@@ -84,6 +87,13 @@ namespace RalsaVan.Tests
             fader.MouseSensitivity = 0;
             Assert.Equal(0.01f, fader.MouseSensitivity);
             Assert.Equal(3, changes);
+
+            // Inverted from Maximum, the value stays within Minimum 10 and Maximum 20.
+            fader.ValueInverted = 15;
+            Assert.Equal(10, fader.Value);
+            fader.ValueInverted = 5;
+            Assert.Equal(15, fader.Value);
+            Assert.Equal(5, fader.ValueInverted);
         }
 
         [Fact]
@@ -116,6 +126,11 @@ namespace RalsaVan.Tests
             Bitmap above = Ui.Paint(fader);
             Assert.True(Ui.Inked(above, new Rectangle(53, 16, 5, 12)));
             Assert.False(Ui.Inked(above, new Rectangle(53, 33, 5, 12)));
+
+            // Layout may squeeze the fader to no height; its ticks come back with its size.
+            fader.Size = new Size(200, 0);
+            fader.Size = new Size(200, 60);
+            Assert.True(Ui.Inked(Ui.Paint(fader), new Rectangle(53, 16, 5, 12)));
         }
 
         [Fact]

@@ -8,6 +8,10 @@ namespace RalsaVan.Tests
 {
     public class DragAndDropListBoxTests
     {
+        // OnMouseDown records the source index before DoDragDrop, which waits for a real mouse.
+        static readonly FieldInfo SourceIndex = typeof(DragAndDropListBox).GetField("m_SourceListItemIndex",
+                                                                                   BindingFlags.Instance | BindingFlags.NonPublic);
+
         static DragEventArgs DropAt(Control control, Point client)
         {
             Point p = control.PointToScreen(client);
@@ -16,9 +20,7 @@ namespace RalsaVan.Tests
 
         static void Drop(DragAndDropListBox box, int source, Point target)
         {
-            // OnMouseDown records the source index before DoDragDrop, which waits for a real mouse.
-            typeof(DragAndDropListBox).GetField("m_SourceListItemIndex", BindingFlags.Instance | BindingFlags.NonPublic)
-                                      .SetValue(box, source);
+            SourceIndex.SetValue(box, source);
             Ui.Raise(box, "OnDragDrop", DropAt(box, target));
         }
 
@@ -62,15 +64,21 @@ namespace RalsaVan.Tests
         }
 
         [Fact]
-        public void NewList_AcceptsDropsInSelectionModeOne()
+        public void NewList_AcceptsDropsOfItsOwnDragInSelectionModeOne()
         {
             ListBox box = new DragAndDropListBox();
             Assert.True(box.AllowDrop);
             Assert.Equal(SelectionMode.One, box.SelectionMode);
 
-            DragEventArgs over = new DragEventArgs(new DataObject("item"), 0, 0, 0, DragDropEffects.Move, DragDropEffects.None);
-            Ui.Raise(box, "OnDragOver", over);
-            Assert.Equal(DragDropEffects.Move | DragDropEffects.Scroll, over.Effect);
+            // Data dragged in from elsewhere has no source item in this list.
+            DragEventArgs foreign = new DragEventArgs(new DataObject("item"), 0, 0, 0, DragDropEffects.Move, DragDropEffects.None);
+            Ui.Raise(box, "OnDragOver", foreign);
+            Assert.Equal(DragDropEffects.None, foreign.Effect);
+
+            SourceIndex.SetValue(box, 0);
+            DragEventArgs own = new DragEventArgs(new DataObject("item"), 0, 0, 0, DragDropEffects.Move, DragDropEffects.None);
+            Ui.Raise(box, "OnDragOver", own);
+            Assert.Equal(DragDropEffects.Move | DragDropEffects.Scroll, own.Effect);
         }
 
         [Fact]
@@ -180,6 +188,12 @@ namespace RalsaVan.Tests
                 Bitmap inUse = Ui.Draw(200, 16, g => Ui.Raise(list, "OnDrawItem",
                     new DrawListViewItemEventArgs(g, list.Items[1], bounds, 1, 0)));
                 Assert.Equal(Color.MediumSeaGreen.ToArgb(), inUse.GetPixel(150, 8).ToArgb());
+
+                // With nothing selected, the in-use row keeps its colour too.
+                list.Items[0].Selected = false;
+                Bitmap inUseAlone = Ui.Draw(200, 16, g => Ui.Raise(list, "OnDrawItem",
+                    new DrawListViewItemEventArgs(g, list.Items[1], bounds, 1, 0)));
+                Assert.Equal(Color.MediumSeaGreen.ToArgb(), inUseAlone.GetPixel(150, 8).ToArgb());
             }
         }
 

@@ -1,4 +1,6 @@
+using System.ComponentModel;
 using System.Drawing;
+using System.Windows.Forms;
 using Xunit;
 
 namespace RalsaVan.Tests
@@ -20,6 +22,20 @@ namespace RalsaVan.Tests
             Assert.True(leftBottom.G > leftBottom.R);
             Assert.Equal(0, bitmap.GetPixel(48, 10).A);
             Assert.True(bitmap.GetPixel(48, 80).A > 0);
+
+            // Levels are measured from Min: halfway fills half the height, Min fills nothing.
+            meter.Max = 200;
+            meter.Min = 100;
+            meter.LeftValue = 150;
+            meter.RightValue = 100;
+            bitmap = Ui.Paint(meter);
+            Assert.Equal(0, bitmap.GetPixel(39, 10).A);
+            Assert.True(bitmap.GetPixel(39, 80).A > 0);
+            Assert.Equal(0, bitmap.GetPixel(48, 80).A);
+
+            // A meter squeezed to no height paints nothing.
+            meter.Height = 0;
+            Ui.Draw(88, 1, g => Ui.Raise(meter, "OnPaint", new PaintEventArgs(g, Rectangle.Empty)));
         }
 
         [Fact]
@@ -32,6 +48,7 @@ namespace RalsaVan.Tests
             Assert.Equal(32768, meter.RightValue);
 
             meter.Max = 100;
+            Assert.Equal(100, meter.RightValue);
             meter.Min = 200;
             Assert.Equal(100, meter.Min);
             meter.LeftValue = 50;
@@ -62,6 +79,27 @@ namespace RalsaVan.Tests
             Assert.Equal(9, marker.InputValue);
             marker.InputMinimum = 20;
             Assert.Equal(9, marker.InputMinimum);
+
+            // Ranges narrower than the input range, or not divisible by it, scale end to end.
+            BeatMarker scaled = new BeatMarker();
+            scaled.OutputMinimum = 0;
+            scaled.OutputMaximum = 4;
+            scaled.PaintMinimum = 0;
+            scaled.OutputValue = 2;
+            Assert.Equal(5, scaled.InputValue);
+            scaled.InputValue = 9;
+            Assert.Equal(4, scaled.OutputValue);
+            Assert.Equal(255, scaled.PaintValue);
+            scaled.PaintValue = 0;
+            Assert.Equal(1, scaled.InputValue);
+
+            // Values are measured from InputMinimum, and follow it when it passes them.
+            scaled.InputMinimum = 0;
+            scaled.InputValue = 0;
+            Assert.Equal(0, scaled.OutputValue);
+            Assert.Equal(0, scaled.PaintValue);
+            scaled.InputMinimum = 3;
+            Assert.Equal(3, scaled.InputValue);
         }
 
         [Fact]
@@ -102,6 +140,18 @@ namespace RalsaVan.Tests
             ruler.MeasureDisplayEnd = 3;
             ruler.DrawControl(Graphics.FromImage(bitmap));
             Assert.Equal(125f, ruler.MeasureWidth);
+        }
+
+        [Fact]
+        public void NewRuler_HoldsEveryDefaultItDeclares()
+        {
+            // The designer leaves out a value equal to the declared default, so the two must agree.
+            BeatRuler ruler = new BeatRuler();
+            foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(ruler))
+            {
+                if (p.ComponentType == typeof(BeatRuler) && p.Attributes[typeof(DefaultValueAttribute)] != null)
+                    Assert.False(p.ShouldSerializeValue(ruler), p.Name);
+            }
         }
 
         [Fact]

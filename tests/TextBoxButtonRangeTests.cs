@@ -69,6 +69,11 @@ namespace RalsaVan.Tests
             Assert.True(Dark(bitmap.GetPixel(2, 24)));
             Assert.True(Dark(bitmap.GetPixel(24, 45)));
             Assert.False(Dark(bitmap.GetPixel(1, 1)));
+
+            // Layout may squeeze the button to no height; it is drawn whole with its size back.
+            button.Height = 0;
+            button.Height = 48;
+            Assert.True(Dark(Ui.Paint(button).GetPixel(24, 45)));
         }
 
         [Fact]
