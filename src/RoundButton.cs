@@ -429,14 +429,12 @@ namespace RalsaVan
         public float GradientAngle
         {
             get { return m_GradientAngle; }
-            // The brushes take the angle only when built, so the colour setters rebuild them, as on
-            // a resize, and repaint.
+            // The brushes take the angle only when built, so they are rebuilt and repainted as on
+            // a resize.
             set
             {
                 m_GradientAngle = value;
-                BaseColor = m_BaseColor;
-                HoverBaseColor = m_HoverBaseColor;
-                ClickBaseColor = m_ClickBaseColor;
+                RoundButton_Resize(this, EventArgs.Empty);
             }
         }
 
