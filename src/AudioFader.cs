@@ -993,8 +993,7 @@ namespace RalsaVan
             if (minMaxDif < 0.00001f)
                 minMaxDif = 0.00001f;
             float rateX;
-            var f = m_Orientation;
-            if (f == ControlOrientation.OR_HORIZONTAL)
+            if (m_Orientation == ControlOrientation.OR_HORIZONTAL)
             {
                 offTrackX = (m_BorderPadding + halfSliderWidth);
                 offTrackY = ((Height/2) - (halfTrackSize));
