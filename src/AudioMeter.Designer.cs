@@ -218,22 +218,20 @@ namespace RalsaVan
             long lngLeftHeight = (long)(this.Height * fltLeftRatio);
             long lngRightHeight = (long)(this.Height * fltRightRatio);
 
-            long lngLeftMeterPosition = (long)(this.Width / 2) - (m_intMeterWidth * 2);
-            long lngRightMeterPosition = (long)(this.Width / 2) + (m_intMeterWidth);
+            long lngLeftMeterPosition = (this.Width / 2) - (m_intMeterWidth * 2);
+            long lngRightMeterPosition = (this.Width / 2) + (m_intMeterWidth);
 
-            long lngTempH = this.Height - 1;
+            long lngBottom = this.Height - 1;
 
             LeftRecImage.X = (int)lngLeftMeterPosition;
-            LeftRecImage.Y = (int)(lngTempH-lngLeftHeight);
+            LeftRecImage.Y = (int)(lngBottom-lngLeftHeight);
             LeftRecImage.Width = m_intMeterWidth;
             LeftRecImage.Height = (int)(lngLeftHeight);
 
             RightRecImage.X = (int)lngRightMeterPosition;
-            RightRecImage.Y = (int)(lngTempH - lngRightHeight);
+            RightRecImage.Y = (int)(lngBottom - lngRightHeight);
             RightRecImage.Width = m_intMeterWidth;
             RightRecImage.Height = (int)(lngRightHeight);
-
-            Color[] clrColor = null;
 
             Color ColorOne = Blend(m_colorMidColor, m_colorHighColor, (90));
             Color ColorTwo = Blend(m_colorLowColor, m_colorMidColor, (90));
@@ -243,17 +241,15 @@ namespace RalsaVan
             interpolationColors[0] = ColorOne;
             interpolationColors[1] = ColorTwo;
             interpolationColors[2] = Blend(m_colorLowColor, m_colorLowColor, (90));
-            clrColor = interpolationColors;
 
-            float[] fltPosition = new float[3];
+            float[] fltPositions = new float[3];
 
-            fltPosition[1] = 0.25F;
-            fltPosition[2] = 1.0F;
-            float[] fltPositions = fltPosition;
+            fltPositions[1] = 0.25F;
+            fltPositions[2] = 1.0F;
 
             ColorBlend blend = new ColorBlend();
 
-            blend.Colors = clrColor;
+            blend.Colors = interpolationColors;
             blend.Positions = fltPositions;
 
             //Draw outline
