@@ -421,10 +421,10 @@ namespace RalsaVan
             {
                 Brush BorderBrushA = new SolidBrush(m_BorderColorA);
 
-                g.FillRectangle(BorderBrushA, 0, 0, this.Width, (float) m_BorderWidth);
-                g.FillRectangle(BorderBrushA, 0, 0, (float) m_BorderWidth, this.Height);
-                g.FillRectangle(BorderBrushA, (float) (this.Width - m_BorderWidth), 0, (float) m_BorderWidth, this.Height);
-                g.FillRectangle(BorderBrushA, 0, (float) (this.Height - m_BorderWidth), this.Width, (float) m_BorderWidth);
+                g.FillRectangle(BorderBrushA, 0, 0, this.Width, m_BorderWidth);
+                g.FillRectangle(BorderBrushA, 0, 0, m_BorderWidth, this.Height);
+                g.FillRectangle(BorderBrushA, this.Width - m_BorderWidth, 0, m_BorderWidth, this.Height);
+                g.FillRectangle(BorderBrushA, 0, this.Height - m_BorderWidth, this.Width, m_BorderWidth);
                 BorderBrushA.Dispose();
             }
             #endregion
@@ -434,17 +434,17 @@ namespace RalsaVan
             {
                 Brush MarkerBrushA = new SolidBrush(Color.FromArgb(m_PaintValue,m_MarkerColorA));
 
-                float fltStepXY = (this.Width / 2) - (m_MarkerSize / 2);
-                float fltStepXX = (this.Height / 2) - (m_MarkerSize / 2);
+                float fltMarkerX = (this.Width / 2) - (m_MarkerSize / 2);
+                float fltMarkerY = (this.Height / 2) - (m_MarkerSize / 2);
 
                 //draw the control based on the style
                 switch (m_MarkerStyle)
                 {
                     case (int) MarkerStyles.MS_SQUARE:
-                        g.FillRectangle(MarkerBrushA, fltStepXY, fltStepXX, m_MarkerSize, m_MarkerSize);
+                        g.FillRectangle(MarkerBrushA, fltMarkerX, fltMarkerY, m_MarkerSize, m_MarkerSize);
                         break;
                     case (int) MarkerStyles.MS_ROUND:
-                        g.FillEllipse(MarkerBrushA, fltStepXY, fltStepXX, m_MarkerSize, m_MarkerSize);
+                        g.FillEllipse(MarkerBrushA, fltMarkerX, fltMarkerY, m_MarkerSize, m_MarkerSize);
                         break;
                     default:
                         break;
