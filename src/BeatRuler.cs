@@ -664,32 +664,28 @@ namespace RalsaVan
         public void DrawControl(Graphics g)
         {
             float measure_x, subdivision_x, width, bottom, top, left, right,
-                  odd_top, odd_bottom, even_top, even_bottom;
+                  odd_top, odd_height, even_top, even_height;
             int measure_count, measure_no;
             Pen odd_measure_pen, even_measure_pen, odd_subdivision_pen, even_subdivision_pen;
             Brush odd_panel_brush, even_panel_brush, odd_number_brush, even_number_brush;
             int j;
-            Padding m;
 
-            // Outer top, bottom, left, right
-            top = left = Margin.Top;
-            // Both top and left take Margin.Top here. Left is assigned again from Margin.Left
-            // below.
-            bottom = right = this.Height - Margin.Bottom;
+            // Outer top and bottom
+            top = Margin.Top;
+            bottom = this.Height - Margin.Bottom;
 
-            // Inner top and bottom
+            // Inner top and panel height
             odd_top = top + m_PanelOddTopPadding;
-            // The result is used as a rectangle height, not as a bottom coordinate. Example:
-            // Height 48, Margin 3 and padding 8 give top 3, bottom 45, odd_top 11 and odd_bottom
+            // The panel runs from the inner top to the bottom less its padding. Example: Height
+            // 48, Margin 3 and padding 8 give top 3, bottom 45, odd_top 11 and odd_height
             // 45 - 8 - 11 = 26, so the panel spans 11 to 37.
-            odd_bottom = bottom - m_PanelOddBottomPadding - odd_top;
+            odd_height = bottom - m_PanelOddBottomPadding - odd_top;
             even_top = top + m_PanelEvenTopPadding;
-            even_bottom = bottom - m_PanelEvenBottomPadding - even_top;
+            even_height = bottom - m_PanelEvenBottomPadding - even_top;
 
             // Inner left and right - check for Margins
 
-            m = Margin;
-            left = m.Left;
+            left = Margin.Left;
             right = Width - Margin.Right;
 
             // Calculate the number of measure panels to display.
@@ -760,7 +756,7 @@ namespace RalsaVan
                         // coordinates.
                         g.FillRectangle(odd_panel_brush,
                                         measure_x + m_PanelOddLeftPadding, odd_top,
-                                        width - m_PanelOddLeftPadding - m_PanelOddRightPadding, odd_bottom);
+                                        width - m_PanelOddLeftPadding - m_PanelOddRightPadding, odd_height);
                     }
                 }
                 else
@@ -769,7 +765,7 @@ namespace RalsaVan
                     {
                         g.FillRectangle(even_panel_brush,
                                         measure_x + m_PanelEvenLeftPadding, even_top,
-                                        width - m_PanelEvenLeftPadding - m_PanelEvenRightPadding, even_bottom);
+                                        width - m_PanelEvenLeftPadding - m_PanelEvenRightPadding, even_height);
                     }
                 }
 
